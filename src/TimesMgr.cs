@@ -1,0 +1,246 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TimesMgr : MonoBehaviour
+{
+    private static TimesMgr _instance;
+
+    private Dictionary<CountDownType, TimesMgrItemInfo> _dictTimeInfo =
+        new Dictionary<CountDownType, TimesMgrItemInfo>();
+
+    private List<TimesMgrItemInfo> _finishList = new List<TimesMgrItemInfo>();
+    private List<CountDownType> _needRemoveList = new List<CountDownType>();
+
+    private static bool _initialize = false;
+    public static TimesMgr Instance()
+    {
+        Initialize();
+        return _instance;
+    }
+
+    public static long ConvertSToMS(long nSecond)
+    {
+        return nSecond * 1000;
+    }
+
+    public static long ConvertSToMS(float fSecond)
+    {
+        // The cast truncates toward zero, so 1.0005f gives 1000.
+        return (long)(fSecond * 1000);
+    }
+
+    public static long ConvertMToMS(long nMinute)
+    {
+        return nMinute * 60 * 1000;
+    }
+
+    public static long ConvertMToMS(float fMinute)
+    {
+        return (long)(fMinute * 60 * 1000);
+    }
+
+    public static long ConvertHToMS(long nHour)
+    {
+        return nHour * 60 * 60 * 1000;
+    }
+
+    public static long ConvertHToMS(float fHour)
+    {
+        return (long)(fHour * 60 * 60 * 1000);
+    }
+
+    public static long CovertDToMS(long nDay)
+    {
+        // One day is 24 * 60 * 60 * 1000 = 86,400,000 ms, computed in long.
+        return nDay * 24 * 60 * 60 * 1000;
+    }
+
+    public static long CovertDToMS(float fDay)
+    {
+        return (long)(fDay * 24 * 60 * 60 * 1000);
+    }
+
+    public static long GetCurrMillisecond()
+    {
+        // DateTime ticks are 100 ns each, so dividing by 10000 gives milliseconds of local time.
+        return System.DateTime.Now.Ticks / 10000;
+    }
+
+    void Awake()
+    {
+        _instance = this;
+        _initialize = true;
+
+        _instance.Begin();
+    }
+    private static void Initialize()
+    {
+        if (!_initialize)
+        {
+            // Outside play mode no object is created, so Instance returns null there.
+            if (!Application.isPlaying)
+            {
+                return;
+            }
+            _initialize = true;
+
+            GameObject obj = new GameObject("TimesMgr");
+            _instance = obj.AddComponent<TimesMgr>();
+            _instance.Begin();
+        }
+
+    }
+
+    void Begin()
+    {
+        // Cancelling first keeps repeated Begin calls from running several CountDown loops at the
+        // same time.
+        CancelInvoke("CountDown");
+        Invoke("CountDown", 0);
+    }
+
+    void CountDown()
+    {
+        // An empty table returns without rescheduling, which stops the loop. Begin restarts it
+        // when a timer is added.
+        if (_dictTimeInfo.Count == 0)
+        {
+            return;
+        }
+
+        // Finished keys are only collected here and removed after the loop, because removing from
+        // the dictionary while it is being enumerated throws.
+        System.Collections.IDictionaryEnumerator enumerator = (System.Collections.IDictionaryEnumerator) _dictTimeInfo.GetEnumerator();
+        while (enumerator.MoveNext())
+        {
+            TimesMgrItemInfo timesMgrItem = (TimesMgrItemInfo)enumerator.Value;
+            // Each tick takes 1000 ms off. A timer at 1000 ms or less finishes on this tick
+            // instead of reporting progress. For example, 2500 reports progress at 1500, then
+            // finishes on the next tick at 500.
+            if (timesMgrItem.TotalTime > 1000)
+            {
+                timesMgrItem.CalcTotalToEach(timesMgrItem.TotalTime - 1000);
+
+                if (timesMgrItem.timeCallback != null)
+                {
+                    timesMgrItem.timeCallback(timesMgrItem, false);
+                }
+
+            }
+            else
+            {
+                if (timesMgrItem.timeCallback != null)
+                {
+                    // Only timers that have a callback are queued for completion. Timers without
+                    // one are dropped silently.
+                    _finishList.Add(timesMgrItem);
+                }
+                _needRemoveList.Add((CountDownType)(int)enumerator.Key);
+            }
+        }
+
+        if (_needRemoveList.Count > 0)
+        {
+            for (int i = 0; i < _needRemoveList.Count; i++)
+            {
+                _dictTimeInfo.Remove(_needRemoveList[i]);
+            }
+            _needRemoveList.Clear();
+        }
+
+        // Completion callbacks run only after the finished keys are removed, so a callback can add
+        // the same key again without hitting the duplicate-key check in AddEvent.
+        if (_finishList.Count > 0)
+        {
+            for (int i = 0; i < _finishList.Count; i++)
+            {
+                TimesMgrItemInfo timesMgrItem = _finishList[i];
+                if (timesMgrItem.timeCallback != null)
+                {
+                    timesMgrItem.timeCallback(timesMgrItem, true);
+                }
+            }
+            _finishList.Clear();
+        }
+        Invoke("CountDown", 1);
+    }
+
+    #region 
+
+    public void AddEvent(CountDownType strKey, TimesMgrItemInfo info)
+    {
+        if (_dictTimeInfo.ContainsKey(strKey))
+        {
+            Logger.e("has the same key in the Dictionary");
+            return;
+        }
+        _dictTimeInfo.Add(strKey, info);
+        Begin();
+    }
+
+    public void RemoveEvent(CountDownType strKey)
+    {
+        if (_dictTimeInfo.ContainsKey(strKey))
+        {
+            _dictTimeInfo.Remove(strKey);
+        }
+    }
+    public void AddEventCallback(CountDownType strKey, Action<TimesMgrItemInfo, bool> callback)
+    {
+        if (_dictTimeInfo.ContainsKey(strKey))
+        {
+            TimesMgrItemInfo loInfo = _dictTimeInfo[strKey];
+            loInfo.timeCallback += callback;
+            Begin();
+        }
+    }
+    public void RemoveEventCallback(CountDownType strKey, Action<TimesMgrItemInfo, bool> callback)
+    {
+        if (_dictTimeInfo.ContainsKey(strKey))
+        {
+            TimesMgrItemInfo loInfo = _dictTimeInfo[strKey];
+            loInfo.timeCallback -= callback;
+        }
+    }
+    public void AddOrUpdate(CountDownType strKey, TimesMgrItemInfo info)
+    {
+        if (_dictTimeInfo.ContainsKey(strKey))
+        {
+            _dictTimeInfo[strKey] = info;
+            return;
+        }
+        _dictTimeInfo.Add(strKey, info);
+
+        Begin();
+    }
+
+    public void RemoveAll()
+    {
+        _dictTimeInfo.Clear();
+    }
+    #endregion
+
+    public TimesMgrItemInfo GetInfo(CountDownType strKey)
+    {
+        if (_dictTimeInfo.ContainsKey(strKey))
+        {
+            return _dictTimeInfo[strKey];
+        }
+        return null;
+    }
+
+    public void FinishEvent(CountDownType strKey)
+    {
+        if (_dictTimeInfo.ContainsKey(strKey))
+        {
+            if (_dictTimeInfo[strKey].timeCallback != null)
+            {
+                // This reports completion right away, then removes the timer without waiting for
+                // the countdown.
+                _dictTimeInfo[strKey].timeCallback(_dictTimeInfo[strKey], true);
+            }
+            _dictTimeInfo.Remove(strKey);
+        }
+    }
+}
