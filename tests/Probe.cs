@@ -1,0 +1,3 @@
+using Xunit;
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+public class ProbeTest { [Fact] public void T() { Assert.True(true); } }
