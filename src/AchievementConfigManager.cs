@@ -49,7 +49,7 @@ public class AchievementConfigMgr : ISingleton<AchievementConfigMgr>
 
     private void LoadResourceConfig(UnityEngine.Object asset, DownLoadResult reuslt)
     {
-        if (asset == null || reuslt != DownLoadResult.kSuccess)
+        if (asset == null || reuslt != DownLoadResult.Success)
         {
             return;
         }
@@ -95,7 +95,7 @@ public class AchievementConfigMgr : ISingleton<AchievementConfigMgr>
     /// </summary>
     private void LoadConfig(AssetBundle asset, DownLoadResult reuslt)
     {
-        if (asset == null || reuslt != DownLoadResult.kSuccess)
+        if (asset == null || reuslt != DownLoadResult.Success)
         {
             return;
         }

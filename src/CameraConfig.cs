@@ -19,6 +19,11 @@ public class CameraConfig:ISingleton<CameraConfig>
         CameraTable_ = new Dictionary<string, Cameras>();
     }
 
+    public void LoadResource()
+    {
+        DownLoadResources.Instance().ResourcesDownload("Data/", strAssetPath_, LoadConfig);
+    }
+
     /// <summary>
     /// 配置情况
     /// </summary>

@@ -239,7 +239,7 @@ public class GiftItem : MonoBehaviour
 
     public void onRefreshButton()
     {
-        btnBuy.isEnabled = ISingleton<UserInfoMgr>.Instance().GetPackageIDState((int)_itemInfo.getType) == AchievementGetType.kCanGet;
+        btnBuy.isEnabled = ISingleton<UserInfoMgr>.Instance().GetPackageIDState((int)_itemInfo.giftType) == AchievementGetType.kCanGet;
          labBtnBuy.text = string.Format("[b]已购买[-]");
          labBtnBuy.effectColor = new Color(0.0f, 0.0f, 0.0f, 1.0f);
     }

@@ -163,6 +163,8 @@ public class TimesMgr : MonoBehaviour
             }
             _finishList.Clear();
         }
+        // A callback that added a timer has started another loop through Begin: keep only one.
+        CancelInvoke("CountDown");
         Invoke("CountDown", 1);
     }
 

@@ -423,7 +423,7 @@ public static class UtilityFunction
     /// <summary>
     /// 防止json解析空值出错
     /// </summary>
-    public static string StringIsNullOrEmpty(string str)
+    public static string StringIsNullOrEmpty(this string str)
     {
         // Lets int.Parse on an empty config cell give 0 instead of throwing.
         if (string.IsNullOrEmpty(str))

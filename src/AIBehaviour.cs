@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// 敌人物体上的脚本：每帧驱动所属对象，把碰撞交给它.
+/// </summary>
+public class AIBehaviour : MonoBehaviour
+{
+    public GameInterface _Interface;
+    public object _AniInterface;
+
+    void Update()
+    {
+        BaseObject owner = _Interface as BaseObject;
+        if (owner != null)
+        {
+            owner.Update();
+        }
+    }
+
+    void OnTriggerEnter2D(Collider2D collider)
+    {
+        EnemyObject owner = _Interface as EnemyObject;
+        if (owner != null)
+        {
+            owner.TriggerEnter2D(collider);
+        }
+    }
+}

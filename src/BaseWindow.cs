@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// 界面基类.
+/// </summary>
+public class BaseWindow : MonoBehaviour
+{
+}

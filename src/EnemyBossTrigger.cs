@@ -1,0 +1,9 @@
+/// <summary>
+/// BOSS事件.
+/// </summary>
+public enum EnemyBossTrigger
+{
+    Born,
+    Hit,
+    Dead,
+}

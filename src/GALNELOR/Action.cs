@@ -1,0 +1,5 @@
+// 无参回调
+namespace GALNELOR
+{
+    public delegate void Action();
+}
