@@ -7,9 +7,9 @@ public static class GameScene
     public const string ItemPrefabPath = "Prefabs/UI/prefab_ui_loginreward_item";
 
     // Screen, language, cameras, UI root and every window prefab
-    public static void Build()
+    public static void Build(int nWidth = 1136, int nHeight = 640)
     {
-        Screen.SetResolution(1136, 640, true);
+        Screen.SetResolution(nWidth, nHeight, true);
         Application.systemLanguage = SystemLanguage.English;
 
         GameObject goMain = new GameObject("Main Camera");

@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// 敌人物体上的脚本：每帧驱动所属对象，把碰撞交给它.
+/// 敌人物体上的脚本：每帧驱动所属对象，把碰撞和动画事件交给它.
 /// </summary>
 public class AIBehaviour : MonoBehaviour
 {
@@ -23,6 +23,16 @@ public class AIBehaviour : MonoBehaviour
         if (owner != null)
         {
             owner.TriggerEnter2D(collider);
+        }
+    }
+
+    // 动画事件
+    void OnEventPost(string eventName)
+    {
+        BaseObject owner = _AniInterface as BaseObject;
+        if (owner != null)
+        {
+            owner.OnEventPost(eventName, null);
         }
     }
 }

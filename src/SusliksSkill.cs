@@ -31,7 +31,6 @@ public class SusliksSkill : MonoBehaviour
     protected float idleTime;
 
     private bool bDrilling;
-    private int nRound;         // 钻出次数
     private Action readyDone;   // DrillOutReady事件回调
 
     public void Init(SusliksObject owner, Vector3 position, Quaternion rotation, Vector3 scale)
@@ -45,23 +44,19 @@ public class SusliksSkill : MonoBehaviour
     }
 
     /// <summary>
-    /// 出生：回到循环开始，调用bornDone（子类默认：藏到洞下并隐藏）；编号最小的先出战.
+    /// 出生：回到循环开始，调用bornDone（子类默认：藏到洞下），全部显示；编号最小的先出战，其余等管理器轮到它.
     /// </summary>
     public virtual void Born(Action bornDone = null)
     {
         Reset();
         setIdle = true;
-        nRound = 0;
         Attackable = false;
         if (bornDone != null)
         {
             bornDone();
         }
         SelfActive = IsFirst();
-        if (SelfActive)
-        {
-            gameObject.SetActive(true);
-        }
+        gameObject.SetActive(true);
     }
 
     // 复活
@@ -69,7 +64,6 @@ public class SusliksSkill : MonoBehaviour
     {
         Reset();
         setIdle = true;
-        nRound = 0;
         Attackable = false;
         Owner._IsDead = false;
     }
@@ -89,13 +83,13 @@ public class SusliksSkill : MonoBehaviour
     }
 
     /// <summary>
-    /// 一轮内杀光：其他地鼠都已死，且每只都只钻出过一次.
+    /// 一轮内杀光：其他地鼠都已死，且每只都只出洞一轮（法师、射手各自的轮数）.
     /// </summary>
     public bool VerifyKillBossOneRound()
     {
         foreach (SusliksSkill skill in transform.parent.GetComponentsInChildren<SusliksSkill>(true))
         {
-            if (skill.nRound > 1 || (skill != this && !skill.Owner._IsDead))
+            if (skill.Round() > 1 || (skill != this && !skill.Owner._IsDead))
             {
                 return false;
             }
@@ -217,11 +211,7 @@ public class SusliksSkill : MonoBehaviour
         if (bDrilling)
             return;
         readyDone = ready;
-        Drill(distance, () =>
-        {
-            nRound++;
-            outDone();
-        });
+        Drill(distance, outDone);
     }
 
     protected void DrillIn(float distance, Action inDone)
@@ -230,13 +220,10 @@ public class SusliksSkill : MonoBehaviour
         Drill(-distance, inDone);
     }
 
-    // 幻影钻出：不计次数
+    // 幻影钻出
     protected void ImageDrillOut(float distance, Action outDone, Action ready)
     {
-        if (bDrilling)
-            return;
-        readyDone = ready;
-        Drill(distance, outDone);
+        DrillOut(distance, outDone, ready);
     }
 
     protected void ImageDrillIn(float distance, Action inDone)
@@ -255,6 +242,16 @@ public class SusliksSkill : MonoBehaviour
             bDrilling = false;
             done();
         });
+    }
+
+    // 出洞轮数
+    private int Round()
+    {
+        if (this is SusliksMageSkill)
+            return ((SusliksMageSkill)this).nMageSkillRound;
+        if (this is SusliksShooterSkill)
+            return ((SusliksShooterSkill)this).nShooterSkillRound;
+        return 0;
     }
 
     // 编号最小的地鼠先出战

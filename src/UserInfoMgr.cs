@@ -176,7 +176,7 @@ public class UserInfoMgr : ISingleton<UserInfoMgr>
         }
         else if (timesMgr.GetInfo(CountDownType.kPower) == null)
         {
-            timesMgr.AddEvent(CountDownType.kPower, new TimesMgrItemInfo(POWER_RECOVER_SECONDS, 0, 0, 0, OnPowerCountDown));
+            timesMgr.AddEvent(CountDownType.kPower, new TimesMgrItemInfo(TimesMgr.ConvertSToMS(POWER_RECOVER_SECONDS), OnPowerCountDown));
             Messenger.Broadcast(UIEventType.EN_UI_PWOER_COUNT_DOWN);
         }
     }
