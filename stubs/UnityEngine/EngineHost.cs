@@ -138,8 +138,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time => (float)EngineHost.now;
-        public static float unscaledTime => (float)EngineHost.unscaled;
-        public static float realtimeSinceStartup => (float)EngineHost.unscaled;
         public static float deltaTime { get; internal set; }
         public static float unscaledDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
@@ -195,6 +193,5 @@ namespace UnityEngine
         public static void LogError(object message) => EngineHost.Log("Error: " + S(message));
         public static void LogError(object message, Object context) => LogError(message);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default) { }
     }
 }

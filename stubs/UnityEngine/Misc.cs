@@ -37,16 +37,9 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset;
     }
     public class BoxCollider2D : Collider2D { public Vector2 size = Vector2.one; }
-    public class CircleCollider2D : Collider2D { public float radius = 0.5f; }
-    public class Rigidbody2D : Component
-    {
-        public Vector2 velocity;
-        public float gravityScale = 1f;
-    }
 
     public struct RaycastHit2D
     {
@@ -75,7 +68,6 @@ namespace UnityEngine
         readonly string _name;
         internal AnimatorStateInfo(string name, float t) { _name = name; normalizedTime = t; }
         public float normalizedTime { get; }
-        public float length => 1f;
         public bool IsName(string name) => name == _name || name == "Base Layer." + _name;
     }
 
@@ -89,7 +81,6 @@ namespace UnityEngine
         public float speed = 1f;
 
         public AnimatorControllerParameter[] parameters => _params.ToArray();
-        public int parameterCount => _params.Count;
         public void AddParameter(string name, AnimatorControllerParameterType type)
         {
             _params.Add(new AnimatorControllerParameter { name = name, type = type });
@@ -141,7 +132,6 @@ namespace UnityEngine
     }
     public class MeshRenderer : Renderer { }
     public class SkinnedMeshRenderer : Renderer { }
-    public class SpriteRenderer : Renderer { public Color color = Color.white; }
 
     public class ParticleSystem : Component
     {
@@ -173,19 +163,10 @@ namespace UnityEngine
     }
 
     public sealed class SerializeField : Attribute { }
-    public sealed class HideInInspector : Attribute { }
     public sealed class ExecuteInEditMode : Attribute { }
     public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
     public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
     public sealed class SpaceAttribute : Attribute { public SpaceAttribute(float height = 8) { } }
-    public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute
-    {
-        public readonly Type[] types;
-        public RequireComponent(Type type) { types = new[] { type }; }
-        public RequireComponent(Type type, Type type2) { types = new[] { type, type2 }; }
-    }
 
     public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
     public enum Space { World = 0, Self = 1 }

@@ -31,8 +31,6 @@ namespace UnityEngine
 
         // takes effect at the end of the frame
         public static void Destroy(Object o) { if (o != null && !EngineHost.pending.Contains(o)) EngineHost.pending.Add(o); }
-        public static void DestroyImmediate(Object o) { if (o != null) EngineHost.Kill(o); }
-        public static void DontDestroyOnLoad(Object o) { }
 
         static Object Clone(Object o, Transform parent, bool place, Vector3 pos, Quaternion rot)
         {
