@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
-/// 界面管理：从 Prefabs/UI/ 下载界面预制，挂到 UI Root 下，用 SetActive 显示和隐藏.
+/// 界面管理：从 Prefabs/UI/ 下载界面预制，挂到 UI Root 下，用 SetActive 显示和隐藏，或关闭时销毁.
 /// </summary>
 public class UIWindowManager : ISingleton<UIWindowManager>
 {
@@ -19,10 +19,20 @@ public class UIWindowManager : ISingleton<UIWindowManager>
         OpenWindow(id, nDepth);
     }
 
-    public void CloseWindow(UIWindowID id, bool bParam1 = false, bool bParam2 = false)
+    // bDestroy 为真时销毁界面，下次显示时重新从预制加载; 否则只隐藏
+    public void CloseWindow(UIWindowID id, bool bDestroy = false, bool bParam2 = false)
     {
         GameObject goWindow = GetWindow(id);
-        if (goWindow != null)
+        if (goWindow == null)
+        {
+            return;
+        }
+        if (bDestroy)
+        {
+            _dicWindow.Remove(id);
+            Object.Destroy(goWindow);
+        }
+        else
         {
             goWindow.SetActive(false);
         }

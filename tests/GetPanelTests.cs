@@ -51,7 +51,7 @@ public class GetPanelTests : GameTest
         Assert.Equal(1, nCalls);
         Assert.False(ISingleton<UIWindowManager>.Instance().IsActiveWindow(UIWindowID.EN_UIWID_GET_PANEL));
 
-        Show(new List<GetInfo> { Gain(GetPropType.kKey, 2) }, delegate { nCalls++; });
+        panel = Show(new List<GetInfo> { Gain(GetPropType.kKey, 2) }, delegate { nCalls++; });
         Assert.Equal(2, User.Key);
         Assert.Equal(40, User.Diamond);
         GameScene.Click(panel.btnSure);

@@ -53,7 +53,11 @@ public class LoginRewardTests : GameTest
     public void NextDayOnALaterDateOneADay()
     {
         GameScene.Build();
-        User.SetSignIn(1);
+        LoginRewardPanel panel = Open();
+        GameScene.Click(Items(panel)[0].btnGet);
+        EngineHost.Run(0.1f);
+        GameScene.Click(GameScene.Find<GetPanel>(UIWindowID.EN_UIWID_GET_PANEL).btnClose);
+        GameScene.Click(panel.btnClose);
         Assert.False(User.CanSignIn());
         User.dtLastSignIn = DateTime.Now.AddDays(-3);
         Assert.True(User.CanSignIn());
@@ -68,6 +72,8 @@ public class LoginRewardTests : GameTest
         Assert.Equal("1005", gains[0].strParam);
         Assert.Equal(GetPropType.kDiamond, gains[1].eType);
         Assert.Equal(2, gains.Length);
+        EngineHost.Run(0.1f);
+        Assert.Equal("battle_hero_1005 x10", GameScene.Texts(GameScene.Find<GetPanel>(UIWindowID.EN_UIWID_GET_PANEL).goTable));
         Assert.Equal(LoginRewardGetType.kGot, User.GetSignIn(2));
 
         for (int nDay = 3; nDay <= 8; nDay++)
