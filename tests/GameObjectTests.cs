@@ -122,9 +122,8 @@ public class GameObjectTests : GameTest
     public void ParallaxMovesAgainstTheHero()
     {
         GameScene.Build();
-        HeroObject hero = new HeroObject(new HeroModel(), Vector3.zero);
+        HeroObject hero = new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero);
         hero.Obj = new GameObject("Hero");
-        ISingleton<GameDataManager>.Instance().Hero = hero;
         FollowTargetMove layer = new GameObject("Hills").AddComponent<FollowTargetMove>();
         layer.transform.position = new Vector3(0f, 0f, 5f);
         layer.MyType = FollowTargetMove.TargetType.MainPlayer;

@@ -129,8 +129,7 @@ public class SequencerTests : GameTest
         EngineHost.Run(0.5f);
         Assert.Equal(0f, _goWheel.transform.GetChild(0).eulerAngles.z, 2);
 
-        HeroObject hero = new HeroObject(new HeroModel(), Vector3.zero);
-        ISingleton<GameDataManager>.Instance().Hero = hero;
+        HeroObject hero = new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero);
         Sequencer free = SequencerModule.Play("Spin", null);
         Assert.Same(hero, free.sequencer.GetComponentInChildren<USRotationEvent>().Owner);
         EngineHost.Run(0.5f);

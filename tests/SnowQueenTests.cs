@@ -6,16 +6,16 @@ using Xunit;
 
 public class SnowQueenTests : GameTest
 {
-    readonly SnowQueenObject _hero = new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero);
+    readonly SnowQueenObject _hero;
     readonly SnowQueenSkill _skill;
     readonly List<object> _events = new List<object>();
 
     public SnowQueenTests()
     {
+        _hero = new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero);
         _hero.Obj = new GameObject("Queen") { tag = "Hero" };
         _hero.Obj.AddComponent<BoxCollider2D>();
         _hero.InitObj();
-        ISingleton<GameDataManager>.Instance().Hero = _hero;
         GameObject stone = new GameObject("Stone");
         stone.AddComponent<BoxCollider2D>();
         stone.AddComponent<SnowQueenProjectile>();

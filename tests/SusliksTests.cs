@@ -15,9 +15,8 @@ public class SusliksTests : GameTest
         Messenger.AddListener<EnemyBossTrigger, int>((t, n) => _triggers.Add(t + " " + n), SystemEventType.EN_ON_BOSS_TRIGGER);
         Messenger.AddListener(() => _bReleased = true, SystemEventType.EN_ON_BOSS_RELEASE);
         Messenger.AddListener<HeroObject>(_killed.Add, SystemEventType.EN_KILL_HERO);
-        _queen = Hero(new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero));
         _bear = Hero(new TroubleBearObject(new HeroModel { Id = 1002 }, Vector3.zero));
-        ISingleton<GameDataManager>.Instance().Hero = _queen;
+        _queen = Hero(new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero));
     }
 
     static HeroObject Hero(HeroObject hero)

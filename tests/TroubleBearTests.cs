@@ -5,7 +5,7 @@ using Xunit;
 
 public class TroubleBearTests : GameTest
 {
-    readonly TroubleBearObject _hero = new TroubleBearObject(new HeroModel { Id = 1002 }, Vector3.zero);
+    readonly TroubleBearObject _hero;
     readonly TroubleBearSkill _skill;
     readonly Collider2D _hitBox;
     readonly List<object> _events = new List<object>();
@@ -13,9 +13,9 @@ public class TroubleBearTests : GameTest
 
     public TroubleBearTests()
     {
+        _hero = new TroubleBearObject(new HeroModel { Id = 1002 }, Vector3.zero);
         _hero.Obj = new GameObject("Bear") { tag = "Hero" };
         _hero.InitObj();
-        ISingleton<GameDataManager>.Instance().Hero = _hero;
         GameObject go = new GameObject("Skill");
         go.transform.parent = _hero.Obj.transform;
         _hitBox = go.AddComponent<BoxCollider2D>();
