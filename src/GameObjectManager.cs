@@ -13,7 +13,6 @@ public class GameObjectManager
     public void AddAction(HeroObject hero)
     {
         _listHero.Add(hero);
-        ISingleton<GameDataManager>.Instance().Hero = hero;
     }
 
     public void AddEnemy(EnemyObject enemy)

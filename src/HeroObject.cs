@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// 英雄对象：数据、控制器状态和英雄物体上的HeroPlayer.
 /// </summary>
-public class HeroObject : BaseObject
+public class HeroObject : BaseObject, GameInterface
 {
     public HeroModel Model { get; private set; }
     public HeroController Controller { get; private set; }
@@ -20,6 +20,7 @@ public class HeroObject : BaseObject
     {
         Model = model;
         Controller = new HeroController();
+        Interface_ = this;
         initPosition = position;
         initRotation = Quaternion.identity;
         initScale = Vector3.one;
@@ -42,6 +43,12 @@ public class HeroObject : BaseObject
             }
             return _player;
         }
+    }
+
+    // 物体加载完成，成为当前英雄
+    public virtual void DownloadCompleteHandleEvent()
+    {
+        ISingleton<GameDataManager>.Instance().Hero = this;
     }
 
     public virtual void StartAttack(HeroStateType stateType)

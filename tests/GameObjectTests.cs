@@ -124,6 +124,7 @@ public class GameObjectTests : GameTest
         GameScene.Build();
         HeroObject hero = new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero);
         hero.Obj = new GameObject("Hero");
+        hero.InitObj();
         FollowTargetMove layer = new GameObject("Hills").AddComponent<FollowTargetMove>();
         layer.transform.position = new Vector3(0f, 0f, 5f);
         layer.MyType = FollowTargetMove.TargetType.MainPlayer;

@@ -130,6 +130,8 @@ public class SequencerTests : GameTest
         Assert.Equal(0f, _goWheel.transform.GetChild(0).eulerAngles.z, 2);
 
         HeroObject hero = new SnowQueenObject(new HeroModel { Id = 1003 }, Vector3.zero);
+        hero.Obj = new GameObject("Hero");
+        hero.InitObj();
         Sequencer free = SequencerModule.Play("Spin", null);
         Assert.Same(hero, free.sequencer.GetComponentInChildren<USRotationEvent>().Owner);
         EngineHost.Run(0.5f);

@@ -23,6 +23,7 @@ public class SusliksTests : GameTest
     {
         hero.Obj = new GameObject("Hero") { tag = "Hero" };
         hero.Obj.AddComponent<BoxCollider2D>();
+        hero.InitObj();
         return hero;
     }
 
