@@ -30,7 +30,7 @@ public class CBaseObject : MonoBehaviour
 
                 // 子物体全部设置
 
-                Transform[] tfChilds = transform.GetComponentsInChildren<Transform>();
+                Transform[] tfChilds = transform.GetComponentsInChildren<Transform>(true);
                 foreach (Transform tfChild in tfChilds)
                 {
                     tfChild.gameObject.layer = _nLayer;

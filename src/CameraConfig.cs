@@ -64,8 +64,8 @@ public class CameraConfig:ISingleton<CameraConfig>
             Cameras camera = new Cameras();
             string[] splitedStrings = line.Split('\t');
             camera.resolutionName_ = splitedStrings[nIndex++].StringIsNullOrEmpty();
-            camera.sceneCameraSize_ = float.Parse(splitedStrings[nIndex++].StringIsNullOrEmpty());
-            camera.uiCameraSize_ = float.Parse(splitedStrings[nIndex++].StringIsNullOrEmpty());
+            camera.sceneCameraSize_ = float.Parse(splitedStrings[nIndex++].StringIsNullOrEmpty(), System.Globalization.CultureInfo.InvariantCulture);
+            camera.uiCameraSize_ = float.Parse(splitedStrings[nIndex++].StringIsNullOrEmpty(), System.Globalization.CultureInfo.InvariantCulture);
 
             CameraTable_.Add(camera.resolutionName_, camera);
         }

@@ -177,6 +177,10 @@ public class GetPanel : BaseWindow
                             //如果已获得该角色，则将碎片转化成钻石
                             _nFragmentToDiamondNum += info.nNum * ISingleton<UserInfoMgr>.Instance().FragmentToDiamond;
                         }
+                        else
+                        {
+                            ownInfo.nFragmentNum += info.nNum;
+                        }
 
                         ISingleton<UserInfoMgr>.Instance().SetHeroOwnInfo(nHeroID, ownInfo);
                         

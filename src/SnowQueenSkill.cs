@@ -43,6 +43,7 @@ public class SnowQueenSkill : MonoBehaviour
         if (null != ProjectileObj)
         {
             ProjectileObj.MyDestroy();
+            Destroy(ProjectileObj.gameObject);
         }
 
         ProjectileObj = null;

@@ -41,6 +41,7 @@ class SusliksShooterBullet : MonoBehaviour
         if (dTime > cost)
         {
             DestroyProjectile();
+            return;
         }
         // Gravity's share grows with elapsed time and is applied alongside the constant launch
         // velocity each step.
@@ -104,6 +105,8 @@ class SusliksShooterBullet : MonoBehaviour
                 Destroy(go);
             });
         }
+        // No more fixed steps until the destroy takes effect at the end of the frame.
+        enabled = false;
         Destroy(gameObject);
     }
 }

@@ -86,6 +86,8 @@ public class TimesMgr : MonoBehaviour
             _initialize = true;
 
             GameObject obj = new GameObject("TimesMgr");
+            // Kept across scene loads, so _initialize stays true and the timers keep counting.
+            DontDestroyOnLoad(obj);
             _instance = obj.AddComponent<TimesMgr>();
             _instance.Begin();
         }
@@ -94,9 +96,12 @@ public class TimesMgr : MonoBehaviour
 
     void Begin()
     {
-        // Cancelling first keeps repeated Begin calls from running several CountDown loops at the
-        // same time.
-        CancelInvoke("CountDown");
+        // A running loop is left alone: restarting it would tick every timer early, and would run
+        // several CountDown loops at the same time.
+        if (IsInvoking("CountDown"))
+        {
+            return;
+        }
         Invoke("CountDown", 0);
     }
 
@@ -109,12 +114,16 @@ public class TimesMgr : MonoBehaviour
             return;
         }
 
-        // Finished keys are only collected here and removed after the loop, because removing from
-        // the dictionary while it is being enumerated throws.
-        System.Collections.IDictionaryEnumerator enumerator = (System.Collections.IDictionaryEnumerator) _dictTimeInfo.GetEnumerator();
+        // A callback may add or remove timers, so the loop walks a copy and skips timers removed
+        // meanwhile. Finished keys are only collected here and removed after the loop.
+        System.Collections.IDictionaryEnumerator enumerator = (System.Collections.IDictionaryEnumerator) new Dictionary<CountDownType, TimesMgrItemInfo>(_dictTimeInfo).GetEnumerator();
         while (enumerator.MoveNext())
         {
             TimesMgrItemInfo timesMgrItem = (TimesMgrItemInfo)enumerator.Value;
+            if (GetInfo((CountDownType)(int)enumerator.Key) != timesMgrItem)
+            {
+                continue;
+            }
             // Each tick takes 1000 ms off. A timer at 1000 ms or less finishes on this tick
             // instead of reporting progress. For example, 2500 reports progress at 1500, then
             // finishes on the next tick at 500.

@@ -116,7 +116,8 @@ public class TroubleBearSkill : MonoBehaviour
         else
         {
             fEscapeTime = 0;
-            if (!ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.SkillingDashingCanJumpOrMove)
+            if (ISingleton<GameDataManager>.Instance().Hero != null
+                && !ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.SkillingDashingCanJumpOrMove)
             {
                 ISingleton<GameDataManager>.Instance().Hero.Player.BehaviorState.Attacking = false;
             }

@@ -38,6 +38,7 @@ public class HeroOwnInfo
 {
     public int nHeroID = 0;
     public bool bGet = false;
+    public int nFragmentNum = 0;        // 未获得英雄的碎片数
 }
 
 public class PropInfo

@@ -102,9 +102,8 @@ public static class UtilityFunction
         {
             try
             {
-                // float.Parse follows the current culture, so the decimal separator depends on the
-                // device locale.
-                return float.Parse(value);
+                // Config numbers use a point whatever the device locale.
+                return float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
             }
             catch
             {

@@ -113,6 +113,7 @@ public class GameObjectTests : GameTest
 
         GameObject child = new GameObject("Branch");
         child.transform.SetParent(view.transform, false);
+        child.SetActive(false);
         view.SetLayerByName("UI");
         Assert.Equal(5, view.gameObject.layer);
         Assert.Equal(5, child.layer);

@@ -83,6 +83,7 @@ public class GetPanelTests : GameTest
 
         Assert.Equal(20, User.Diamond);
         Assert.False(User.GetHeroOwnInfo(1005).bGet);
+        Assert.Equal(4, User.GetHeroOwnInfo(1005).nFragmentNum);
         Assert.Equal(1, User.GetPropInfo(4).nNum);
         Assert.Contains("hero_icon_1001 x3 Trouble Bear", GameScene.Texts(panel.goTable.transform.GetChild(0).gameObject));
         Assert.Contains("Hero 1005", GameScene.Texts(panel.goTable.transform.GetChild(2).gameObject));

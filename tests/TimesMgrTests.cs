@@ -12,7 +12,8 @@ public class TimesMgrTests : GameTest
         _calls.Add(info.TotalTime + (bFinish ? " done" : ""));
     }
 
-    // a 2500 ms timer ticks each second from its start: 1500, 500, then it finishes at 500 and is gone
+    // a 2500 ms timer ticks each second from its start: 1500, 500, then it finishes at 500 and is gone;
+    // a second timer added meanwhile waits for that loop's next tick
     [Fact]
     public void TimerCountsDownOnGameTime()
     {
@@ -21,33 +22,45 @@ public class TimesMgrTests : GameTest
         mgr.AddEvent(CountDownType.kPower, new TimesMgrItemInfo(2500, OnTime));
         EngineHost.Frame();
         Assert.Equal(new[] { "1500" }, _calls);
-        EngineHost.Run(0.9f);
+        EngineHost.Run(0.5f);
+        mgr.AddEvent((CountDownType)2, new TimesMgrItemInfo(1800, OnTime));
+        EngineHost.Run(0.4f);
         Assert.Equal(new[] { "1500" }, _calls);
         EngineHost.Run(0.2f);
-        Assert.Equal(new[] { "1500", "500" }, _calls);
+        Assert.Equal(new[] { "1500", "500", "800" }, _calls);
         Assert.NotNull(mgr.GetInfo(CountDownType.kPower));
         EngineHost.Run(1f);
-        Assert.Equal(new[] { "1500", "500", "500 done" }, _calls);
+        Assert.Equal(new[] { "1500", "500", "800", "500 done", "800 done" }, _calls);
         Assert.Null(mgr.GetInfo(CountDownType.kPower));
         EngineHost.Run(3f);
-        Assert.Equal(3, _calls.Count);
+        Assert.Equal(5, _calls.Count);
     }
 
-    // a finish callback that adds the timer again keeps one loop: one tick a second
+    // a finish callback that adds the timer again keeps one loop: one tick a second; a progress
+    // callback adds a timer, the next one removes it before its turn
     [Fact]
     public void RestartFromFinishKeepsOneLoop()
     {
         TimesMgr mgr = TimesMgr.Instance();
+        CountDownType kOther = (CountDownType)2;
         mgr.AddEvent(CountDownType.kPower, new TimesMgrItemInfo(1000, (info, bFinish) =>
         {
             _calls.Add(info.TotalTime + (bFinish ? " done" : ""));
             if (bFinish)
             {
-                mgr.AddEvent(CountDownType.kPower, new TimesMgrItemInfo(3000, OnTime));
+                mgr.AddEvent(CountDownType.kPower, new TimesMgrItemInfo(3000, (next, bDone) =>
+                {
+                    OnTime(next, bDone);
+                    if (next.TotalTime == 2000) mgr.AddEvent(kOther, new TimesMgrItemInfo(1500, OnTime));
+                    else mgr.RemoveEvent(kOther);
+                }));
             }
         }));
         EngineHost.Run(2.5f);
         Assert.Equal(new[] { "1000 done", "2000", "1000" }, _calls);
+        Assert.Null(mgr.GetInfo(kOther));
+        EngineHost.Run(1f);
+        Assert.Equal(new[] { "1000 done", "2000", "1000", "1000 done" }, _calls);
     }
 
     // FinishEvent reports completion at once; a same key is refused; callbacks add, remove and update

@@ -48,6 +48,10 @@ public class UtilityFunctionTests : GameTest
         Assert.Equal((ushort)65535, UtilityFunction.ParseNullableUShort("-1"));
         Assert.Equal((byte)0, UtilityFunction.ParseNullableByte("256"));
         Assert.Equal(0f, UtilityFunction.ParseNullableSingle("x"));
+        System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+        Assert.Equal(1.5f, UtilityFunction.ParseNullableSingle("1.5"));
+        System.Globalization.CultureInfo.CurrentCulture = culture;
         Assert.Equal("0", "".StringIsNullOrEmpty());
         Assert.Equal("a b", UtilityFunction.PraseTrimString("\r\n a b\t"));
         Assert.Equal("", UtilityFunction.PraseTrimString(" "));

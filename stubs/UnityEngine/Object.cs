@@ -31,6 +31,8 @@ namespace UnityEngine
 
         // takes effect at the end of the frame
         public static void Destroy(Object o) { if (o != null && !EngineHost.pending.Contains(o)) EngineHost.pending.Add(o); }
+        // no scene is loaded here, so every object already outlives its scene
+        public static void DontDestroyOnLoad(Object target) { }
 
         static Object Clone(Object o, Transform parent, bool place, Vector3 pos, Quaternion rot)
         {
