@@ -1,4 +1,4 @@
-// Issue 3: the achievement and camera tables loaded by the game's start, and the camera sizes for the screen.
+// The achievement and camera tables loaded by the game's start, and the camera sizes for the screen.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 5: game objects' loading, state machine, view culling and parallax.
+// Game objects' loading, state machine, view culling and parallax.
 using System.Collections.Generic;
 using GALNELOR;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 13: the reward (get) panel shows the gains, applies them to the user data and closes.
+// The reward (get) panel shows the gains, applies them to the user data and closes.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

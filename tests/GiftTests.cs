@@ -1,4 +1,4 @@
-// Issue 14: the gift panel lists the five packages; buying one goes through the SDK and grants it only when paid.
+// The gift panel lists the five packages; buying one goes through the SDK and grants it only when paid.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

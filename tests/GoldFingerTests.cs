@@ -1,4 +1,4 @@
-// Issue 15: the cheat (gold finger) panel sets values, opens heroes and levels, resets the user data and closes.
+// The cheat (gold finger) panel sets values, opens heroes and levels, resets the user data and closes.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 12: the eight-day login reward list and claiming a day.
+// The eight-day login reward list and claiming a day.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 11: the main menu, its windows, red points, power countdown and book intro.
+// The main menu, its windows, red points, power countdown and book intro.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 6: cut-scene sequencer events, played through the GALNELOR sequencer module.
+// Cut-scene sequencer events, played through the GALNELOR sequencer module.
 using System.Reflection;
 using CaltaLia;
 using GALNELOR;

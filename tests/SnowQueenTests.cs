@@ -1,4 +1,4 @@
-// Issue 7: the Snow Queen hero: attack states, the thrown projectile, its hits and achievement 43.
+// The Snow Queen hero: attack states, the thrown projectile, its hits and achievement 43.
 using System.Collections.Generic;
 using UnityEngine;
 using WellFired;

@@ -1,4 +1,4 @@
-// Issue 16: the game's start, run through the example's scene.
+// The game's start, run through the example's scene.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 9: the burrowing boss: creatures load and register, come out in id order, defend, die, and shoot.
+// The burrowing boss: creatures load and register, come out in id order, defend, die, and shoot.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

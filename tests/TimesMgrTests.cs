@@ -1,4 +1,4 @@
-// Issue 4: TimesMgr countdowns on game time, and TimesMgrItemInfo's time texts.
+// TimesMgr countdowns on game time, and TimesMgrItemInfo's time texts.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

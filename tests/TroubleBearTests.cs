@@ -1,4 +1,4 @@
-// Issue 8: the Trouble Bear hero: attack states, dash or strike on EN_HERO_ATTACK, and what its collider reports.
+// The Trouble Bear hero: attack states, dash or strike on EN_HERO_ATTACK, and what its collider reports.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

@@ -1,4 +1,4 @@
-// Issue 10: UtilityFunction's helpers on the stand-ins: parsers, splitters, listeners, tweens, animator parameters.
+// UtilityFunction's helpers on the stand-ins: parsers, splitters, listeners, tweens, animator parameters.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
