@@ -116,11 +116,10 @@ public class TimesMgr : MonoBehaviour
 
         // A callback may add or remove timers, so the loop walks a copy and skips timers removed
         // meanwhile. Finished keys are only collected here and removed after the loop.
-        System.Collections.IDictionaryEnumerator enumerator = (System.Collections.IDictionaryEnumerator) new Dictionary<CountDownType, TimesMgrItemInfo>(_dictTimeInfo).GetEnumerator();
-        while (enumerator.MoveNext())
+        foreach (KeyValuePair<CountDownType, TimesMgrItemInfo> pair in new Dictionary<CountDownType, TimesMgrItemInfo>(_dictTimeInfo))
         {
-            TimesMgrItemInfo timesMgrItem = (TimesMgrItemInfo)enumerator.Value;
-            if (GetInfo((CountDownType)(int)enumerator.Key) != timesMgrItem)
+            TimesMgrItemInfo timesMgrItem = pair.Value;
+            if (GetInfo(pair.Key) != timesMgrItem)
             {
                 continue;
             }
@@ -145,7 +144,7 @@ public class TimesMgr : MonoBehaviour
                     // one are dropped silently.
                     _finishList.Add(timesMgrItem);
                 }
-                _needRemoveList.Add((CountDownType)(int)enumerator.Key);
+                _needRemoveList.Add(pair.Key);
             }
         }
 
@@ -179,49 +178,49 @@ public class TimesMgr : MonoBehaviour
 
     #region 
 
-    public void AddEvent(CountDownType strKey, TimesMgrItemInfo info)
+    public void AddEvent(CountDownType eType, TimesMgrItemInfo info)
     {
-        if (_dictTimeInfo.ContainsKey(strKey))
+        if (_dictTimeInfo.ContainsKey(eType))
         {
             Logger.e("has the same key in the Dictionary");
             return;
         }
-        _dictTimeInfo.Add(strKey, info);
+        _dictTimeInfo.Add(eType, info);
         Begin();
     }
 
-    public void RemoveEvent(CountDownType strKey)
+    public void RemoveEvent(CountDownType eType)
     {
-        if (_dictTimeInfo.ContainsKey(strKey))
+        if (_dictTimeInfo.ContainsKey(eType))
         {
-            _dictTimeInfo.Remove(strKey);
+            _dictTimeInfo.Remove(eType);
         }
     }
-    public void AddEventCallback(CountDownType strKey, Action<TimesMgrItemInfo, bool> callback)
+    public void AddEventCallback(CountDownType eType, Action<TimesMgrItemInfo, bool> callback)
     {
-        if (_dictTimeInfo.ContainsKey(strKey))
+        if (_dictTimeInfo.ContainsKey(eType))
         {
-            TimesMgrItemInfo loInfo = _dictTimeInfo[strKey];
+            TimesMgrItemInfo loInfo = _dictTimeInfo[eType];
             loInfo.timeCallback += callback;
             Begin();
         }
     }
-    public void RemoveEventCallback(CountDownType strKey, Action<TimesMgrItemInfo, bool> callback)
+    public void RemoveEventCallback(CountDownType eType, Action<TimesMgrItemInfo, bool> callback)
     {
-        if (_dictTimeInfo.ContainsKey(strKey))
+        if (_dictTimeInfo.ContainsKey(eType))
         {
-            TimesMgrItemInfo loInfo = _dictTimeInfo[strKey];
+            TimesMgrItemInfo loInfo = _dictTimeInfo[eType];
             loInfo.timeCallback -= callback;
         }
     }
-    public void AddOrUpdate(CountDownType strKey, TimesMgrItemInfo info)
+    public void AddOrUpdate(CountDownType eType, TimesMgrItemInfo info)
     {
-        if (_dictTimeInfo.ContainsKey(strKey))
+        if (_dictTimeInfo.ContainsKey(eType))
         {
-            _dictTimeInfo[strKey] = info;
+            _dictTimeInfo[eType] = info;
             return;
         }
-        _dictTimeInfo.Add(strKey, info);
+        _dictTimeInfo.Add(eType, info);
 
         Begin();
     }
@@ -232,26 +231,26 @@ public class TimesMgr : MonoBehaviour
     }
     #endregion
 
-    public TimesMgrItemInfo GetInfo(CountDownType strKey)
+    public TimesMgrItemInfo GetInfo(CountDownType eType)
     {
-        if (_dictTimeInfo.ContainsKey(strKey))
+        if (_dictTimeInfo.ContainsKey(eType))
         {
-            return _dictTimeInfo[strKey];
+            return _dictTimeInfo[eType];
         }
         return null;
     }
 
-    public void FinishEvent(CountDownType strKey)
+    public void FinishEvent(CountDownType eType)
     {
-        if (_dictTimeInfo.ContainsKey(strKey))
+        if (_dictTimeInfo.ContainsKey(eType))
         {
-            if (_dictTimeInfo[strKey].timeCallback != null)
+            if (_dictTimeInfo[eType].timeCallback != null)
             {
                 // This reports completion right away, then removes the timer without waiting for
                 // the countdown.
-                _dictTimeInfo[strKey].timeCallback(_dictTimeInfo[strKey], true);
+                _dictTimeInfo[eType].timeCallback(_dictTimeInfo[eType], true);
             }
-            _dictTimeInfo.Remove(strKey);
+            _dictTimeInfo.Remove(eType);
         }
     }
 }
