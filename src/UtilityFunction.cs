@@ -16,24 +16,21 @@ public static class UtilityFunction
     /// <summary>
     /// 将两个字节连接成一个短的
     /// </summary>
-    public static short CombineByteToShort(byte num1, byte num2)
+    public static short CombineByteToShort(byte byHigh, byte byLow)
     {
-        short num3 = 0;
-        // num1 becomes the high byte. For example, 0x12 and 0x34 give 0x1234. Results of 0x8000 or
-        // above turn negative after the cast to short.
-        num3 = (short)(num1 << 8 | num2);
-        return num3;
+        // byHigh becomes the high byte. For example, 0x12 and 0x34 give 0x1234. Results of 0x8000
+        // or above turn negative after the cast to short.
+        return (short)(byHigh << 8 | byLow);
     }
 
     /// <summary>
     /// 将两个字节连接成一个整数
     /// </summary>
-    public static int CombineUshortToInt(ushort num1, ushort num2)
+    public static int CombineUshortToInt(ushort nHigh, ushort nLow)
     {
-        // num1 fills the high 16 bits. For example, 1 and 2 give 65538. A num1 of 0x8000 or above
-        // gives a negative int.
-        int num3 = (int)num1 << 16 | (int)num2;
-        return num3;
+        // nHigh fills the high 16 bits. For example, 1 and 2 give 65538. An nHigh of 0x8000 or
+        // above gives a negative int.
+        return nHigh << 16 | nLow;
     }
 
     /// <summary>
@@ -315,10 +312,8 @@ public static class UtilityFunction
     public static void Swap<T>(ref T value1, ref T value2)
         where T : new()
     {
-        // The new T() is overwritten at once. The constraint only limits which types can be
-        // swapped.
-        T tmp = new T();
-        tmp = value1;
+        // The new() constraint only limits which types can be swapped.
+        T tmp = value1;
         value1 = value2;
         value2 = tmp;
     }
