@@ -60,7 +60,7 @@ public class SusliksMageSkill : SusliksSkill
 	            // Holes come from SusliksManager.holePositions, one per registered creature; only
 	            // x is taken so the creature keeps its current depth.
 	            int index = Random.Range(0, MonoSingleton<SusliksManager>.Instance.holePositions.Count);
-                currentPosition = (Vector3)MonoSingleton<SusliksManager>.Instance.holePositions[index];
+                currentPosition = MonoSingleton<SusliksManager>.Instance.holePositions[index];
                 transform.localPosition = new Vector3(currentPosition.x, transform.localPosition.y, transform.localPosition.z); 
 				state = SusliksState.Start;
 	            break;
@@ -97,7 +97,7 @@ public class SusliksMageSkill : SusliksSkill
 	                   {
 
 	                       int index1 = Random.Range(0, MonoSingleton<SusliksManager>.Instance.holePositions.Count);
-	                       currentPosition = (Vector3)MonoSingleton<SusliksManager>.Instance.holePositions[index1];
+	                       currentPosition = MonoSingleton<SusliksManager>.Instance.holePositions[index1];
 	                       transform.localPosition = new Vector3(currentPosition.x, transform.localPosition.y,
 	                           transform.localPosition.z); 
 	                   });
@@ -117,7 +117,7 @@ public class SusliksMageSkill : SusliksSkill
 	                }, () =>
 	                   {
 	                       int index1 = Random.Range(0, MonoSingleton<SusliksManager>.Instance.holePositions.Count);
-	                       currentPosition = (Vector3) MonoSingleton<SusliksManager>.Instance.holePositions[index1];
+	                       currentPosition = MonoSingleton<SusliksManager>.Instance.holePositions[index1];
 	                       transform.localPosition = new Vector3(currentPosition.x, transform.localPosition.y,
 	                           transform.localPosition.z); 
 	                   }

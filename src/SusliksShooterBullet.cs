@@ -60,7 +60,6 @@ class SusliksShooterBullet : MonoBehaviour
             // the arc.
             Vector3 normalizeDiff = (transform.position - lastPosition).normalized;
 
-            float cosForward = Vector3.Dot(transform.right, normalizeDiff);
             float sinForward = Vector3.Dot(transform.up, normalizeDiff);
 
             angle = Mathf.Acos(Vector3.Dot(transform.right.normalized, normalizeDiff)) * Mathf.Rad2Deg;

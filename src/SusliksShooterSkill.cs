@@ -59,7 +59,7 @@ class SusliksShooterSkill : SusliksSkill
                     }
                     return false;
                 });
-                currentPosition = (Vector3)MonoSingleton<SusliksManager>.Instance.holePositions[index];
+                currentPosition = MonoSingleton<SusliksManager>.Instance.holePositions[index];
                 transform.localPosition = new Vector3(currentPosition.x, transform.localPosition.y, transform.localPosition.z);
                 state = SusliksState.Start;
                 break;
@@ -82,7 +82,7 @@ class SusliksShooterSkill : SusliksSkill
                        // when the Out state is reached.
                        nShooterSkillRound++;
                        int index1 = Random.Range(0, MonoSingleton<SusliksManager>.Instance.holePositions.Count);
-                       currentPosition = (Vector3)MonoSingleton<SusliksManager>.Instance.holePositions[index1];
+                       currentPosition = MonoSingleton<SusliksManager>.Instance.holePositions[index1];
                        transform.localPosition = new Vector3(currentPosition.x, transform.localPosition.y,
                            transform.localPosition.z);
                    });
