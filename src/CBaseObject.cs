@@ -24,7 +24,6 @@ public class CBaseObject : MonoBehaviour
             if (_nLayer != value)
             {
                 _nLayer = value;
-                int nChildCount = transform.childCount;
                 // 设置自身
                 gameObject.layer = _nLayer;
 

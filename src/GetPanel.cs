@@ -259,7 +259,7 @@ public class GetPanel : BaseWindow
                     {
                         labCoverNum.text = ISingleton<LocalizationMgr>.Instance().GetString("GetPanel_GetNum", info.nNum);
 
-                        PropInfo propInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(1); ;
+                        PropInfo propInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(1);
                         propInfo.nNum += info.nNum;
                 
                         ISingleton<UserInfoMgr>.Instance().SetPropInfo(1, propInfo);
@@ -271,7 +271,7 @@ public class GetPanel : BaseWindow
 
                 case GetPropType.kMagnet:
                     {
-                        labMagnetNum.text = ISingleton<LocalizationMgr>.Instance().GetString("GetPanel_GetNum", info.nNum); ;
+                        labMagnetNum.text = ISingleton<LocalizationMgr>.Instance().GetString("GetPanel_GetNum", info.nNum);
 
                         PropInfo propInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(2); 
                         propInfo.nNum += info.nNum;
@@ -285,7 +285,7 @@ public class GetPanel : BaseWindow
                 
                 case GetPropType.kRevive:
                     {
-                        labReviveNum.text = ISingleton<LocalizationMgr>.Instance().GetString("GetPanel_GetNum", info.nNum); ;
+                        labReviveNum.text = ISingleton<LocalizationMgr>.Instance().GetString("GetPanel_GetNum", info.nNum);
 
                         PropInfo propInfo = ISingleton<UserInfoMgr>.Instance().GetPropInfo(3);
                         propInfo.nNum += info.nNum;

@@ -144,7 +144,6 @@ public class MainMenuPanel : BaseWindow
         TimesMgrItemInfo powerInfo = TimesMgr.Instance().GetInfo(CountDownType.kPower);
         if (powerInfo != null)
         {
-            long leftTime = powerInfo.TotalTime;
             labPowerCountDown.gameObject.SetActive(true);
             labPowerCountDown.text = powerInfo.TimeToString(TimesFormatType.kColonNoHourAddZero);
         }
@@ -168,7 +167,6 @@ public class MainMenuPanel : BaseWindow
         Debug.Log("==================================>:" + powerInfo);
         if (powerInfo != null)
         {
-            long leftTime = powerInfo.TotalTime;
             labPowerCountDown.gameObject.SetActive(true);
             labPowerCountDown.text = powerInfo.TimeToString(TimesFormatType.kColonNoHourAddZero);
         }

@@ -22,7 +22,7 @@ public class SnowQueenProjectile : MonoBehaviour
 
     void Awake()
     {
-        _collider = base.GetComponent<Collider2D>();
+        _collider = GetComponent<Collider2D>();
     }
 
     public void Initialize(GameObject owner)

@@ -8,7 +8,7 @@ namespace GALNELOR
     /// Turns every child of the affected object each tick; the affected object itself does not
     /// turn.
     /// </summary>
-    [USequencerEventAttribute("GxSequencerEvents/Rotate Object")]
+    [USequencerEvent("GxSequencerEvents/Rotate Object")]
     [USequencerFriendlyName("Rotate Object")]
     public class USRotationEvent : USSequencerEventBase
     {
