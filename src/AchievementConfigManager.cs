@@ -75,12 +75,12 @@ public class AchievementConfigMgr : ISingleton<AchievementConfigMgr>
             int iIndex = 0;
             // Fields are split on plain commas, so titles and content cannot contain commas. A row
             // with fewer than four fields throws.
-            string[] strFightEquipString = line.Split(new char[] { ',' });
+            string[] strFields = line.Split(new char[] { ',' });
             AchievementConfig cfg = new AchievementConfig();
-            cfg.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]));
-            cfg.strTitle = UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]);
-            cfg.strContent = UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]);
-            cfg.nDiamond = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]));
+            cfg.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]));
+            cfg.strTitle = UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]);
+            cfg.strContent = UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]);
+            cfg.nDiamond = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]));
             // Add throws if an ID appears twice, which stops the rest of the load.
             // EN_CONFIG_COMPLETE is then never sent.
             _table.Add(cfg.nID, cfg);
@@ -116,12 +116,12 @@ public class AchievementConfigMgr : ISingleton<AchievementConfigMgr>
                 continue;
             }
             int iIndex = 0;
-            string[] strFightEquipString = line.Split(new char[] { ',' });
+            string[] strFields = line.Split(new char[] { ',' });
             AchievementConfig cfg = new AchievementConfig();
-            cfg.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]));
-            cfg.strTitle = UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]);
-            cfg.strContent = UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]);
-            cfg.nDiamond = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFightEquipString[iIndex++]));
+            cfg.nID = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]));
+            cfg.strTitle = UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]);
+            cfg.strContent = UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]);
+            cfg.nDiamond = int.Parse(UtilityFunction.StringIsNullOrEmpty(strFields[iIndex++]));
             _table.Add(cfg.nID, cfg);
         }
 
