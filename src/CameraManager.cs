@@ -35,32 +35,30 @@ public class CameraManager : MonoBehaviour
         LastW_ = Screen.width > Screen.height ? Screen.width : Screen.height;
         LastH_ = Screen.height < Screen.width ? Screen.height : Screen.width;
 
-        float size1 = 320;      //UI
-        float size2 = 465;      //3D
-        float QSize = 6;        //Max
+        float uiSize = 320;         //UI
+        float sceneSize = 465;      //3D
 
-        float scale1 = (float)System.Math.Round(width * 1f / height, 2);
-        float scale2 = (float)System.Math.Round(w * 1f / h, 2);
+        float baseRatio = (float)System.Math.Round(width * 1f / height, 2);
+        float currentRatio = (float)System.Math.Round(w * 1f / h, 2);
 
-        print("默认分辨率：" + width + "X" + height + "(" + scale1 + ")");
-        print("当前分辨率：" + w + "X" + h + "(" + scale2 + ")");
+        print("默认分辨率：" + width + "X" + height + "(" + baseRatio + ")");
+        print("当前分辨率：" + w + "X" + h + "(" + currentRatio + ")");
 
-        if (scale2 > scale1)
+        if (currentRatio > baseRatio)
         {
-            size1 = size1 * (scale1 / scale2);
-            size2 = size2 * (scale1 / scale2);
-            QSize = QSize * (scale1 / scale2);
+            uiSize = uiSize * (baseRatio / currentRatio);
+            sceneSize = sceneSize * (baseRatio / currentRatio);
         }
 
-        SceneCamera.orthographicSize = size2;
-        this.UICamera.orthographicSize = size1;
+        SceneCamera.orthographicSize = sceneSize;
+        this.UICamera.orthographicSize = uiSize;
 
         camera = new Cameras();
         // AddCamreas keeps the first entry, so recomputing at the same resolution never replaces
         // it.
         camera.resolutionName_ = w + "X" + h;
-        camera.sceneCameraSize_ = size2;
-        camera.uiCameraSize_ = size1;
+        camera.sceneCameraSize_ = sceneSize;
+        camera.uiCameraSize_ = uiSize;
         camera.QSize = 0.47f;
 
         ISingleton<CameraConfig>.Instance().AddCamreas(w + "X" + h, camera);
@@ -79,30 +77,28 @@ public class CameraManager : MonoBehaviour
         LastW_ = Screen.width;
         LastH_ = Screen.height;
 
-        float size1 = 320;      //UI
-        float size2 = 465;      //3D
-        float QSize = 6;        //Max
+        float uiSize = 320;         //UI
+        float sceneSize = 465;      //3D
 
-        float scale1 = (float)System.Math.Round(width * 1f / height, 2);
-        float scale2 = (float)System.Math.Round(w * 1f / h, 2);
+        float baseRatio = (float)System.Math.Round(width * 1f / height, 2);
+        float currentRatio = (float)System.Math.Round(w * 1f / h, 2);
 
-        print("默认分辨率：" + width + "X" + height + "(" + scale1 + ")");
-        print("当前分辨率：" + w + "X" + h + "(" + scale2 + ")");
+        print("默认分辨率：" + width + "X" + height + "(" + baseRatio + ")");
+        print("当前分辨率：" + w + "X" + h + "(" + currentRatio + ")");
 
-        if (scale2 > scale1)
+        if (currentRatio > baseRatio)
         {
-            size1 = size1 * (scale1 / scale2);
-            size2 = size2 * (scale1 / scale2);
-            QSize = QSize * (scale1 / scale2);
+            uiSize = uiSize * (baseRatio / currentRatio);
+            sceneSize = sceneSize * (baseRatio / currentRatio);
         }
 
-        SceneCamera.orthographicSize = size2;
-        this.UICamera.orthographicSize = size1;
+        SceneCamera.orthographicSize = sceneSize;
+        this.UICamera.orthographicSize = uiSize;
 
         camera = new Cameras();
         camera.resolutionName_ = w + "X" + h;
-        camera.sceneCameraSize_ = size2;
-        camera.uiCameraSize_ = size1;
+        camera.sceneCameraSize_ = sceneSize;
+        camera.uiCameraSize_ = uiSize;
         camera.QSize = 0.47f;
 
         ISingleton<CameraConfig>.Instance().AddCamreas(w + "X" + h, camera);

@@ -105,11 +105,11 @@ namespace GALNELOR
             // Inactive children are excluded by default, so events on disabled objects get no
             // sequencer.
             USSequencerEventBase[] components = Sequence.sequencer.GetComponentsInChildren<USSequencerEventBase>();
-            for (int componentCount = 0; componentCount < components.Length; ++componentCount)
+            for (int componentIndex = 0; componentIndex < components.Length; ++componentIndex)
             {
                 // Assigned before OnSetup so that overrides can already read Owner and Relative.
-                components[componentCount].sequencer = Sequence;
-                components[componentCount].OnSetup(Sequence);
+                components[componentIndex].sequencer = Sequence;
+                components[componentIndex].OnSetup(Sequence);
             }
         }
 
